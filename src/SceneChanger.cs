@@ -88,6 +88,8 @@ public class SceneChanger : MonoBehaviour
             SceneManager.LoadScene(sceneToGoTo);
             Movements.startingSpawn = "Spawn " + spawn;
             MovementsVueDeDessus.startingSpawn = "Spawn " + spawn;
+            Movements.startingPos = new Vector3();
+            MovementsVueDeDessus.startingPos = new Vector3();
             Movements.startingFlipX = flipX;
             MovementsVueDeDessus.startingFlipX = flipX;
         }

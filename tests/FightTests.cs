@@ -184,6 +184,9 @@ public class FightTests
         Assert.Equal(0.8f, Play.Position("Player").y, 3);
         Assert.True(Play.Find("Player").GetComponent<SpriteRenderer>().flipX);
         Assert.Equal(30, Foe.foes["vegetable seller"].hp);
+        Play.Until("DownArrow", () => Play.Scene == "Grotte");
+        Play.Keys("wait 1");
+        Assert.Equal(Play.Position("Spawn 1").x, Play.Position("Player").x, 3);
     }
 
     [Fact]

@@ -17,7 +17,6 @@ namespace UnityEngine
     public class Collider2D : Component
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         /// <summary>The body that moves it: its own object's, else the nearest parent's.</summary>
         internal Rigidbody2D body
@@ -40,8 +39,8 @@ namespace UnityEngine
     {
         public Vector2 size = new Vector2(1, 1);
 
-        internal Vector2 min => new Vector2(transform.position.x + offset.x - size.x / 2, transform.position.y + offset.y - size.y / 2);
-        internal Vector2 max => new Vector2(transform.position.x + offset.x + size.x / 2, transform.position.y + offset.y + size.y / 2);
+        internal Vector2 min => new Vector2(transform.position.x - size.x / 2, transform.position.y - size.y / 2);
+        internal Vector2 max => new Vector2(transform.position.x + size.x / 2, transform.position.y + size.y / 2);
 
         internal bool Overlaps(BoxCollider2D other) =>
             min.x < other.max.x && other.min.x < max.x && min.y < other.max.y && other.min.y < max.y;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -40,7 +41,7 @@ public class SceneTests
         Play.Start("Grotte");
         GameObject lightning = Play.Find("Music").GetComponent<SImpleHeights>().lightning;
         var song = Play.Find("Music").GetComponent<AudioSource>();
-        var flashes = new System.Collections.Generic.List<float>();
+        var flashes = new List<float>();
         for (int frame = 0; frame < 760; frame++)
         {
             bool wasLit = lightning.activeSelf;

@@ -92,7 +92,7 @@ public static class Scenes
         GameObject ground = Box(Make("Ground", 0, -0.5f, sprite: "ground"), 40, 1);
         GameObject ledge = Box(Make("Ledge", 4, 1.5f, sprite: "ledge"), 2, 0.2f);
         ground.layer = ledge.layer = LayerMask.NameToLayer("Platform");
-        Box(Make("Ladder", 2.6f, 0.95f, sprite: "ladder"), 0.4f, 1.7f, true).AddComponent<Scale>();
+        Box(Make("Ladder", 2.6f, 0.9f, sprite: "ladder"), 0.4f, 1.8f, true).AddComponent<Scale>();
         GameObject player = Walker<Movements>(0, 0.32f, 1);
         Box(Make("GroundCheck", 0, -0.32f, player), 0.2f, 0.05f, true).AddComponent<GroundCheck>();
         Make("Spawn 1", -6, 0.32f);

@@ -96,12 +96,13 @@ public class Cursor : MonoBehaviour
         // Input is blocked during dialogue, during a skill animation, in the 0.02 s
         // dialogueJustFinished window after a dialogue closes, and once the fight is won. That
         // window keeps the validate press that closed the dialogue from being read again as a menu
-        // choice.
+        // choice. It is also blocked while the chosen actions play, when playerIndex equals
+        // Player.players.Count.
         if (FightSceneManager.isDialogue || Skills.isAnimating) //la dialogue remplace le deroulement du jeu tant que ce n'est pas fini
         {
             transform.position = positions["Dialogue"];
         }
-        else if (!FightSceneManager.dialogueJustFinished && !FightSceneManager.isFightWon) //pour etre sur de pas avoir d'action qui se fasse pendant une courte periode
+        else if (!FightSceneManager.dialogueJustFinished && !FightSceneManager.isFightWon && playerIndex < Player.players.Count) //pour etre sur de pas avoir d'action qui se fasse pendant une courte periode
         {
             if (state == State.MENU)
             {
@@ -244,7 +245,7 @@ public class Cursor : MonoBehaviour
             dropDownArrows[1].SetActive(false);
         }
 
-        if (Input.GetKeyDown(Controls.validate))
+        if (Input.GetKeyDown(Controls.validate) && dropDownContent.Length > 0)
         {
             bool actionSelected = false;
             // When Check refuses, nothing is queued and the same player keeps choosing.

@@ -81,11 +81,11 @@ public class DialogueDisplayer : MonoBehaviour
 
     void DisplayDialogue()
     {
-        // canChangeDialogue stays false after the queue empties, so a later batch waits for a
-        // validate press before its first line replaces the old text.
+        // canChangeDialogue is set true when the queue empties, so a later batch shows its first
+        // line at once, as the first batch does.
         if(displayQueue.Count == 0)
         {
-            canChangeDialogue = false;
+            canChangeDialogue = true;
             isDisplaying = false;
             TextBox.SetActive(false);
             Text.SetActive(false);

@@ -38,7 +38,7 @@ public class GroundCheck : MonoBehaviour
             valid = false;
         }
 
-        stayed = valid;
+        stayed = stayed || valid;
     }
 
     private void OnTriggerExit2D(Collider2D collision)

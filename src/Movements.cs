@@ -94,11 +94,11 @@ public class Movements : MonoBehaviour
     {
         if (Input.GetKey(Controls.up))
         {
-            transform.position = new Vector2(transform.position.x, transform.position.y + 0.03f);
+            transform.position = new Vector3(transform.position.x, transform.position.y + 0.03f, transform.position.z);
         }
         else if (Input.GetKey(Controls.down))
         {
-            transform.position = new Vector2(transform.position.x, transform.position.y - 0.03f);
+            transform.position = new Vector3(transform.position.x, transform.position.y - 0.03f, transform.position.z);
         }
     }
     private void Move()

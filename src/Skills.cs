@@ -157,8 +157,7 @@ public class Skills : MonoBehaviour
 
     private static void Graphites()
     {
-        int IdTargeted = Random.Range(0, Player.players.Count);
-        Player playerTargeted = Player.players[Player.playerOrder[IdTargeted]];
+        Player playerTargeted = getPlayerTargeted();
         playerTargeted.takeDamages(Foe.foes["glass-blower"].attack * 10);
         FightSceneManager.isDialogue = true;
         FightSceneManager.dialogueTexts.Enqueue("glass-blower : uses \"Graphites\"");
@@ -178,8 +177,7 @@ public class Skills : MonoBehaviour
 
     private static void Perceoreille()
     {
-        int IdTargeted = Random.Range(0, Player.players.Count);
-        Player playerTargeted = Player.players[Player.playerOrder[IdTargeted]];
+        Player playerTargeted = getPlayerTargeted();
         playerTargeted.takeDamages(Foe.foes["jeweler"].attack * 10);
         FightSceneManager.isDialogue = true;
         FightSceneManager.dialogueTexts.Enqueue("Bijoutière : utilise \"Perce-oreille\"");
@@ -190,8 +188,7 @@ public class Skills : MonoBehaviour
 
     private static void Rottentomatoes()
     {
-        int IdTargeted = Random.Range(0, Player.players.Count);
-        Player playerTargeted = Player.players[Player.playerOrder[IdTargeted]];
+        Player playerTargeted = getPlayerTargeted();
         playerTargeted.takeDamages(Foe.foes["vegetable seller"].attack * 10);
         FightSceneManager.isDialogue = true;
         FightSceneManager.dialogueTexts.Enqueue("vegetable seller : uses \"Rotten tomatoes\"");
@@ -199,8 +196,7 @@ public class Skills : MonoBehaviour
 
     private static void Sharpcards()
     {
-        int IdTargeted = Random.Range(0, Player.players.Count);
-        Player playerTargeted = Player.players[Player.playerOrder[IdTargeted]];
+        Player playerTargeted = getPlayerTargeted();
         playerTargeted.takeDamages(Foe.foes["clairvoyant"].attack * 10);
         FightSceneManager.isDialogue = true;
         FightSceneManager.dialogueTexts.Enqueue("clairvoyant : uses \"Sharp cards\"");
@@ -208,8 +204,7 @@ public class Skills : MonoBehaviour
 
     private static void Cleaver()
     {
-        int IdTargeted = Random.Range(0, Player.players.Count);
-        Player playerTargeted = Player.players[Player.playerOrder[IdTargeted]];
+        Player playerTargeted = getPlayerTargeted();
         playerTargeted.takeDamages(Foe.foes["butcher"].attack * 10);
         FightSceneManager.isDialogue = true;
         FightSceneManager.dialogueTexts.Enqueue("butcher : uses \"Cleaver\"");

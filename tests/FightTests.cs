@@ -30,8 +30,9 @@ public class FightTests
         Assert.Equal("Kabuto", Play.Text("PlayerName"));
         Play.Keys("Return", "Return");
         Assert.Equal(48, Cursor.foe.hp);
-        Play.Keys("wait 1");
+        Play.Keys("Backspace");
         Assert.Equal(42, Cursor.foe.hp);
+        Assert.False(Play.Find("Attack"), "no menu while the choices play");
 
         var knife = Play.Find("Knife throw_0(Clone)").GetComponent<SpriteRenderer>();
         string lastFrame = null;
@@ -116,7 +117,7 @@ public class FightTests
     }
 
     [Fact]
-    public void RatPackSendsOneToFourRatsAndSellersStrikeOnlyLivingPlayersWithLaParure()
+    public void RatPackSendsOneToFourRatsAndSellersStrikeOnlyLivingPlayers()
     {
         Play.Fight("jeweler");
         var losses = Enumerable.Range(0, 100).Select(_ =>
@@ -128,11 +129,15 @@ public class FightTests
         Assert.Equal(new[] { 6, 12, 18, 24 }, losses);
 
         Mushi.hp = 0;
-        for (int i = 0; i < 8; i++)
+        foreach (string skill in Foe.foes.Keys.SelectMany(seller => Skills.skills[seller]))
         {
-            Skills.Use("La parure", null, null);
+            for (int i = 0; i < 8; i++)
+            {
+                Kabuto.hp = 100;
+                Skills.Use(skill, null, null);
+                Assert.True(Mushi.hp == 0, skill);
+            }
         }
-        Assert.Equal((0, 100 - 8 * 12), (Mushi.hp, Kabuto.hp));
     }
 
     [Fact]

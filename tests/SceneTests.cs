@@ -82,7 +82,9 @@ public class SceneTests
         Assert.False(Play.Flag("isJumping"));
         Assert.Equal((Vector2)player.transform.position, (Vector2)Play.Position("Main Camera"));
 
-        Play.Keys("RightArrow 50", "UpArrow 56");
+        Play.Keys("RightArrow 50");
+        Assert.True(feet.isGrounded, "grounded at the foot of the ladder");
+        Play.Keys("UpArrow 56");
         Assert.True(Play.Flag("isClimbing"));
         Assert.Equal(0, body.gravityScale);
         Assert.True(player.transform.position.y > 1.92f);

@@ -200,9 +200,9 @@ public class Cursor : MonoBehaviour
             }
             else
             {
-                // Subtracting 48, the character code of '0', turns the trailing digit into a
-                // number, so "Dropdown2" becomes "Dropdown1".
-                position = "Dropdown" + ((position[position.Length - 1] - 48) - 1).ToString();
+                // Subtracting the character '0' turns the trailing digit into a number, so
+                // "Dropdown2" becomes "Dropdown1".
+                position = "Dropdown" + ((position[position.Length - 1] - '0') - 1).ToString();
                 transform.position = positions[position];
             }
         }
@@ -217,14 +217,14 @@ public class Cursor : MonoBehaviour
             }
             else
             {
-                position = "Dropdown" + ((position[position.Length - 1] - 48) + 1).ToString();
+                position = "Dropdown" + ((position[position.Length - 1] - '0') + 1).ToString();
                 transform.position = positions[position];
             }
         }
 
         //FLECHES VISIBLES OU NON
 
-        if (dropDownIndex - (position[position.Length - 1] - 48 - 1) > 0)
+        if (dropDownIndex - (position[position.Length - 1] - '0' - 1) > 0)
         {
             // dropDownIndex minus (row - 1) is the entry on the first row. The up arrow shows when
             // entries are hidden above it, and the down arrow when more than three entries remain
@@ -236,7 +236,7 @@ public class Cursor : MonoBehaviour
         {
             dropDownArrows[0].SetActive(false);
         }
-        if (dropDownIndex - (position[position.Length - 1] - 48 - 1) < dropDownContent.Length - 3)
+        if (dropDownIndex - (position[position.Length - 1] - '0' - 1) < dropDownContent.Length - 3)
         {
             dropDownArrows[1].SetActive(true);
         }

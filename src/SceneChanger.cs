@@ -83,7 +83,7 @@ public class SceneChanger : MonoBehaviour
     
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if(collision.gameObject.layer == 6)
+        if(collision.gameObject.layer == LayerMask.NameToLayer("Player"))
         {
             SceneManager.LoadScene(sceneToGoTo);
             Movements.startingSpawn = "Spawn " + spawn;

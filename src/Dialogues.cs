@@ -17,10 +17,9 @@ public class Dialogues
 
         // The lookup is case-sensitive. GetMethod returns null for an unknown name, and Invoke
         // then throws. Each method builds a new queue that the caller may empty.
-        Queue<string> result = (Queue<string>)typeof(Dialogues)
+        return (Queue<string>)typeof(Dialogues)
                                       .GetMethod(methodName, BindingFlags.Static | BindingFlags.NonPublic)
                                       .Invoke(null, null);
-        return result;
     }
 
 

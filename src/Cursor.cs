@@ -349,7 +349,7 @@ public class Cursor : MonoBehaviour
         //recupère tous les attaques du monstre
         string[] foeAttacks = Skills.skills[foe.foeName]; 
         //utilise une attaque au hasard
-        Skills.Use(Skills.skills[foe.foeName][Random.Range(0, foeAttacks.Length)], null, null);
+        Skills.Use(foeAttacks[Random.Range(0, foeAttacks.Length)], null, null);
         //recupère le premier joueur en vie
         playerIndex = 0;
         // The loop stops at the last index, so with everyone at 0 hp the turn lands on the last
